@@ -1,20 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum MAP_STATE
-{
-	EMPTY,
-	MINE,
-}
-
-public enum MAP_OPEN
-{
-	CLOSE,
-	OPEN,
-	CHECK,
-	UNDEFINED,
-}
-
 /// <summary>
 /// Board model: mines, counts, open and flag state, plus NoSetIndex, a row to column set of tiles
 /// neither opened nor flagged.
