@@ -206,7 +206,8 @@ public class GamePlayMgr : MonoBehaviour
 		{
 			GameSuccess();
 		}
-		else if (MineMapData.Instance.MapMaxLength - m_blockOpenCount == 1)
+		// While a flood fill is still being counted, NoSetIndex may already be empty.
+		else if (MineMapData.Instance.MapMaxLength - m_blockOpenCount == 1 && MineMapData.Instance.NoSetIndex.Count > 0)
 		{
 			int xIdx = 0;
 			int yIdx = 0;
