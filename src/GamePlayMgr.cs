@@ -64,15 +64,15 @@ public class GamePlayMgr : MonoBehaviour
 			{
 				m_objectViewer.ResetState();
 				MineMapData.Instance.MapReset();
+				// Opened and flagged tiles count toward MapMaxLength, so this counter restarts with
+				// every new or reset board.
+				m_blockOpenCount = 0;
                 m_gamePlayState.InitFlagCount(MineMapData.Instance.MineCount);
 				m_gamePlayState.StopState();
 				m_gamePlayState.PlayState();
 			}
 			//pose
 			m_gamePlayState.PlayState();
-            // Opened and flagged tiles count toward MapMaxLength, so this counter restarts with
-            // every start.
-            m_blockOpenCount = 0;
             UIGameState.Instance.UnViewSucess();
 		}
 	}
@@ -108,6 +108,7 @@ public class GamePlayMgr : MonoBehaviour
                 break;
         }
         m_isCreateMap = true;
+        m_blockOpenCount = 0;
 		m_gamePlayState.StopState();
 	}
 
@@ -201,13 +202,14 @@ public class GamePlayMgr : MonoBehaviour
 
 	public void SuccessFinishCheck()
 	{
-		// Win when opened plus flagged tiles cover the whole board, e.g. 81 on a 9 by 9 board.
-		if (MineMapData.Instance.MapMaxLength == m_blockOpenCount)
+		// Win when opened plus flagged tiles cover the whole board, e.g. 81 on a 9 by 9 board, with
+		// exactly as many flags as mines, so that every flag stands on a mine.
+		if (MineMapData.Instance.MapMaxLength == m_blockOpenCount && m_gamePlayState.MineFlagCount == 0)
 		{
 			GameSuccess();
 		}
-		// While a flood fill is still being counted, NoSetIndex may already be empty.
-		else if (MineMapData.Instance.MapMaxLength - m_blockOpenCount == 1 && MineMapData.Instance.NoSetIndex.Count > 0)
+		// One tile left with one flag left: every flag stands on a mine, and so does that last tile.
+		else if (MineMapData.Instance.MapMaxLength - m_blockOpenCount == 1 && m_gamePlayState.MineFlagCount == 1)
 		{
 			int xIdx = 0;
 			int yIdx = 0;

@@ -145,6 +145,7 @@ public class JobTests
 		Assert.Equal("Sucess", scene.Result.text);
 		Assert.Equal("0", scene.FlagsLeft.text);
 		Assert.All(Mines(), mine => Assert.Equal("F", At(scene, mine)));
+		Assert.Empty(Closed(scene));
 	}
 
 	/// <summary>
@@ -171,9 +172,22 @@ public class JobTests
 	public void OpeningEverySafeTileAndFlaggingTheMinesWins()
 	{
 		using GameScene scene = Play("easy");
+		// A board chosen in the middle of a round counts from nothing.
+		Click(scene, 0, (0, 0));
+		scene.Touch("easy");
+		scene.Touch("start");
 		Click(scene, 0, (8, 8));
 		List<(int x, int y)> mines = Mines();
-		mines.Take(9).ToList().ForEach(mine => Click(scene, 1, mine));
+		// Flagging every closed tile, mine or not, wins nothing; the flags on safe tiles are then taken back.
+		List<(int x, int y)> flagged = Closed(scene).Where(tile => tile != mines[9]).Append(mines[9]).ToList();
+		foreach ((int x, int y) tile in flagged)
+		{
+			Click(scene, 1, tile);
+			Assert.NotEqual("Sucess", scene.Result.text);
+		}
+		flagged.Except(mines.Take(9)).ToList().ForEach(tile => { Click(scene, 1, tile); Click(scene, 1, tile); });
+		// Start in the middle of a round goes on with it.
+		scene.Touch("start");
 		Closed(scene).Except(mines).ToList().ForEach(tile => Click(scene, 0, tile));
 		AssertWon(scene);
 
