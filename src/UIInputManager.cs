@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UIInputManager : MonoBehaviour
 {
-	private int uiLayer;
+	private int uiLayerMask;
 	private bool m_bClick;
 	private UIButton m_clickButton;
 
@@ -17,7 +17,7 @@ public class UIInputManager : MonoBehaviour
 
 	void Awake()
 	{
-		uiLayer = 1 << LayerMask.NameToLayer(m_uiLayerName);
+		uiLayerMask = 1 << LayerMask.NameToLayer(m_uiLayerName);
 	}
 
 	void Update()
@@ -50,7 +50,7 @@ public class UIInputManager : MonoBehaviour
         touchPos.z = 0.0f;
         	
 		Vector3 clickPos = m_uiCamera.ScreenToWorldPoint(touchPos);
-		if(Physics.Raycast(clickPos, cameraTrs.forward,out hit,50.0f, uiLayer))
+		if(Physics.Raycast(clickPos, cameraTrs.forward,out hit,50.0f, uiLayerMask))
 		{
 			m_clickButton = hit.collider.GetComponent<UIButton>();
 			if(null != m_clickButton){
