@@ -45,12 +45,11 @@ public class UIInputManager : MonoBehaviour
 	void ClickDown(Vector3 touchPos)
 	{
 		RaycastHit hit;
-		Transform cameraTrs = m_uiCamera.transform;
         // Screen z is the distance from the camera, so 0 gives the point on the camera itself.
         touchPos.z = 0.0f;
         	
 		Vector3 clickPos = m_uiCamera.ScreenToWorldPoint(touchPos);
-		if(Physics.Raycast(clickPos, cameraTrs.forward,out hit,50.0f, uiLayerMask))
+		if(Physics.Raycast(clickPos, m_uiCamera.transform.forward,out hit,50.0f, uiLayerMask))
 		{
 			m_clickButton = hit.collider.GetComponent<UIButton>();
 			if(null != m_clickButton){
